@@ -1,0 +1,9 @@
+namespace TELVEVIO.CCW.MSP.XamlConfig.Base
+{
+    /// <summary>
+    /// Loader of a package resource configuration file.
+    /// </summary>
+    public interface IPkgResourceLoader
+    {
+    }
+}
