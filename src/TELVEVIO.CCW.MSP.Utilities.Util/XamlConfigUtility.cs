@@ -20,10 +20,10 @@ namespace TELVEVIO.CCW.MSP.Utilities
         private const string FileVersionAttrName = "Version";
 
         private static IFileLoaderManager dataSourceLoaderFactory =
-            new DataSourceLoaderFactory() as IFileLoaderManager;
+            new DataSourceLoaderFactory();
 
         private static IFileLoaderManager resourceLoaderFactory =
-            new ResourceLoaderFactory() as IFileLoaderManager;
+            new ResourceLoaderFactory();
 
         #endregion
 
