@@ -81,9 +81,8 @@ namespace TELVEVIO.CCW.MSP.Utilities
 
             // second: if load source file successfully: get Version info
 
-            var xFile = xWorkFile;
             // get version from version attribute
-            XAttribute verAtt = xFile.Attribute(XName.Get(FileVersionAttrName));
+            XAttribute verAtt = xWorkFile.Attribute(XName.Get(FileVersionAttrName));
 
             // if version attribute not exist: throw exception
             if (verAtt == null)
