@@ -142,11 +142,8 @@ namespace TELVEVIO.CCW.MSP.Utilities
                 throw new ApplicationException("Get CCW help register version failed.");
             }
 
-            // this key is the value name of the help version
-            string key = CCW_Version_KEY;
-
             // get current value with the key name 'Version'
-            string helpVersion = helpKey.GetValue(key, 0).ToString();
+            string helpVersion = helpKey.GetValue(CCW_Version_KEY, 0).ToString();
 
             if (string.IsNullOrWhiteSpace(helpVersion))
             {
